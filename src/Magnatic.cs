@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Magnatic : MonoBehaviour
 {
-    GameObject Magnet;
+    public GameObject Magnet;
 
     float forceFactor = 10;
 

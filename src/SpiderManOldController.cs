@@ -300,6 +300,7 @@ public class SpiderManOldController : MonoBehaviour
                     Debug.Log(webHit.transform.tag);
 
                     newposition = webHit.point;
+                    hit = webHit;
                     
                     
                     canStickAgain = true;
