@@ -6,8 +6,8 @@ using UnityStandardAssets.CrossPlatformInput;
 // The engine's part: the menu's saved choice, the level, the frame loop, the buttons and the input.
 PlayerPrefs.SetInt("player", 2);
 var scene = new Scene();
-Engine.Run(0.1f);
-Show("level loaded", Forms, Combat, Looks);
+Engine.Run(0.6f);
+Show("level loaded; the turrets open fire", Forms, Combat, Looks);
 
 scene.Forms.RebotToSpider();
 Engine.Run(2.1f);
@@ -27,16 +27,17 @@ scene.JetForm.WaterWorkDown();
 Show("level 9, water button held", Forms);
 scene.JetForm.WaterWorkUp();
 
+scene.OldHero.transform.rotation = Quaternion.Euler(-90, 0, 0);
+scene.OldHeroWeb.stickToWall = true;
+CrossPlatformInputManager.SetButtonDown("X");
+Engine.Run(0.1f);
+Show("the older hero, set on a wall, pressed X to jump off", Heroes);
 scene.HeroWeb.forward();
 scene.OldHeroWeb.forward();
 Engine.Run(0.3f);
 Show("both heroes shot a web at the building", Heroes);
 Engine.Run(2.1f);
 Show("2.4 s later", Heroes);
-scene.OldHeroWeb.stickToWall = true;
-CrossPlatformInputManager.SetButtonDown("X");
-Engine.Run(0.5f);
-Show("X: the older hero jumped off the wall", Heroes);
 scene.OldHeroWeb.BreakWeb();
 Engine.Run(0.6f);
 Show("the older hero broke its web", Heroes);

@@ -12,6 +12,7 @@ public class CombatTests
     {
         Scene s = Load();
         s.Tank.SetActive(false);
+        s.Player.transform.position = new Vector3(100, 5, 0);
         Engine.Run(0.52f);
         Assert.Equal(180, s.Enemy.transform.eulerAngles.y, 2);
         Assert.Equal(0, s.Enemy.transform.eulerAngles.x, 2);
@@ -20,6 +21,7 @@ public class CombatTests
         Engine.Run(0.02f);
         GameObject missile = Assert.Single(Missiles());
         Near(new Vector3(100, 1, 9), missile.transform.position);
+        Assert.Equal(0, missile.transform.eulerAngles.x, 2);
         Assert.Same(s.GunSound, Assert.Single(s.Enemy.GetComponent<AudioSource>().played));
         Engine.Run(1.02f);
         Assert.Equal(2, s.Enemy.GetComponent<AudioSource>().played.Count);

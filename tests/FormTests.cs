@@ -75,11 +75,13 @@ public class FormTests
 
         TransformerCameraOrbit(s).enabled = false;
         s.Jet.transform.position = new Vector3(7, 20, -30);
+        s.Jet.transform.rotation = Quaternion.Euler(0, 45, 0);
         s.JetForm.TransfomationButton();
         Assert.False(s.Game.Jet || s.Jet.activeSelf || button.interactable);
         Engine.Run(2.42f);
         Assert.True(s.Robots[1].activeSelf && s.TransformerCamera.activeSelf && TransformerCameraOrbit(s).enabled && button.interactable);
         Near(new Vector3(7, 20, -30), s.Robots[1].transform.position);
+        Near(s.Jet.transform.forward, s.Robots[1].transform.forward);
         Assert.False(s.Robots[1].GetComponent<BasicBehaviour>().flying);
         Assert.True(s.Robots[1].GetComponent<FlyBehaviour>().fly);
         Assert.Same(s.Robots[1], s.JetForm.Map.m_Target);
