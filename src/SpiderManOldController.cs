@@ -92,8 +92,8 @@ public class SpiderManOldController : MonoBehaviour
     #region //FixedUpdate
     private void FixedUpdate()
     {
-        // canStickAgain is only ever set true in this class. Once forward() succeeds, this pull
-        // and a new StickToWall run every physics step.
+        // Once forward() succeeds, this pull and a new StickToWall run every physics step until a
+        // StickToWall marks the body as stuck.
         if (stickToWall == false && canStickAgain == true)
         {
 
@@ -191,11 +191,12 @@ public class SpiderManOldController : MonoBehaviour
     }
 
     /// <summary>
-    /// Turns the body upright and starts the push window. frwDistance is zero for 0.5 s so the wall
+    /// Stops pending StickToWall calls, turns the body upright and starts the push window. frwDistance is zero for 0.5 s so the wall
     /// cannot be caught again right away.
     /// </summary>
     private void ResetGroundData()
     {
+        StopAllCoroutines();
         transform.rotation = Quaternion.FromToRotation(transform.up, Vector3.up) * transform.rotation;
         push = true;
         anime.SetBool("WallClimb", false);
@@ -248,7 +249,8 @@ public class SpiderManOldController : MonoBehaviour
 
     /// <summary>
     /// The parameters go unused; the field hit supplies the normal. Waits 0.2 s, then turns gravity
-    /// off and aligns up with the wall.
+    /// off and aligns up with the wall. After 2 s more it marks the body as stuck, which ends the
+    /// pull in FixedUpdate.
     /// </summary>
     IEnumerator StickToWall(Transform ObjectToStick, Vector3 normal)
     {
@@ -259,6 +261,9 @@ public class SpiderManOldController : MonoBehaviour
 
         anime.SetBool("WallClimb", true);
         ChangeCamTarget(wallCamPos);
+        yield return new WaitForSeconds(2);
+        canStickAgain = false;
+        stickToWall = true;
 
     }
     /// <summary>

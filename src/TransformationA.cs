@@ -114,7 +114,7 @@ public class TransformationA : MonoBehaviour {
                 GameManager.Instance.Jet = false;
 
                 Animation.transform.position = Jet.transform.position;
-                Animation.transform.rotation = Transformer.transform.rotation;
+                Animation.transform.rotation = Jet.transform.rotation;
                 Animation.SetActive(true);
                 Jet.SetActive(false);
 

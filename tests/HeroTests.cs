@@ -73,6 +73,18 @@ public class HeroTests
         Assert.False(rb.useGravity);
         Assert.True(s.OldHero.GetComponent<Animator>().GetBool("WallClimb"));
         Near(WallNormal, s.OldHero.transform.up);
+        Assert.False(s.OldHeroWeb.stickToWall);
+        Engine.Run(2f);
+        Assert.True(s.OldHeroWeb.stickToWall);
+        Near(s.OldHeroWeb.newposition, s.OldHero.transform.position, 1);
+
+        CrossPlatformInputManager.SetButtonDown("X");
+        Engine.Run(0.5f);
+        Assert.False(s.OldHeroWeb.stickToWall || s.OldHero.GetComponent<Animator>().GetBool("WallClimb"));
+        s.Building.transform.position = new Vector3(0, 10, 40);
+        s.OldHero.transform.position = new Vector3(5, 1, 0);
+        s.OldHeroWeb.forward();
+        Near(new Vector3(5, 3, 39), s.OldHeroWeb.newposition);
     }
 
     [Fact]
