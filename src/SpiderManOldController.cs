@@ -191,8 +191,8 @@ public class SpiderManOldController : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops pending StickToWall calls, turns the body upright and starts the push window. frwDistance is zero for 0.5 s so the wall
-    /// cannot be caught again right away.
+    /// Stops pending StickToWall calls, turns the body upright and starts the push window.
+    /// frwDistance is zero for 0.5 s so the wall cannot be caught again right away.
     /// </summary>
     private void ResetGroundData()
     {
