@@ -45,7 +45,7 @@ public class EnemyFireGrounded : MonoBehaviour {
         if (mainCanvas != null)
         {
             // Keeps the health bar canvas facing the player.
-            mainCanvas.transform.transform.LookAt(target);
+            mainCanvas.transform.LookAt(target);
         }
 
         playerPos = target.position - transform.position;
@@ -86,7 +86,7 @@ public class EnemyFireGrounded : MonoBehaviour {
             // The tag is set before Instantiate so the spawned copy carries "MissileEnemy".
             bullet.tag = "MissileEnemy";
             Instantiate(bullet, bulletSpawnLocation.position, bulletSpawnLocation.rotation);
-            bulletSpawnLocation.transform.LookAt(target);
+            bulletSpawnLocation.LookAt(target);
             if(Physics.Raycast(bulletSpawnLocation.position, bulletSpawnLocation.forward, out hit, Mathf.Infinity, layerMask))
             {
                 if(hit.transform.CompareTag("Player"))
@@ -134,11 +134,11 @@ public class EnemyFireGrounded : MonoBehaviour {
             }
             else if(GameManager.Instance.CurrentLevel == 5)
             {
-                gameObject.GetComponent<Rigidbody>().AddExplosionForce(300, explosivePosition.transform.position, 5.0F, 5.0F);
+                gameObject.GetComponent<Rigidbody>().AddExplosionForce(300, explosivePosition.position, 5.0F, 5.0F);
             }
             else
             {
-                gameObject.GetComponent<Rigidbody>().AddExplosionForce(300, explosivePosition.transform.position, 5.0F, 5.0F);
+                gameObject.GetComponent<Rigidbody>().AddExplosionForce(300, explosivePosition.position, 5.0F, 5.0F);
             }
             
             if (mainCanvas != null)
