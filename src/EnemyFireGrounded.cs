@@ -99,7 +99,7 @@ public class EnemyFireGrounded : MonoBehaviour {
         if (Time.time > nextFireTimeSound + fireRateSound)
         {
             nextFireTimeSound = Time.time;
-            if (audioSource!=false)
+            if (audioSource)
             {
                 audioSource.PlayOneShot(gunSound);
             }
@@ -127,7 +127,7 @@ public class EnemyFireGrounded : MonoBehaviour {
             transform.parent.parent.tag = "Finish";
             // Animated enemies play "Dead"; the rest need a Rigidbody and get a push of 300 from
             // explosivePosition, radius 5, upward modifier 5.
-            if (anime != false)
+            if (anime)
             {
                 anime.SetTrigger("Dead");
                 
@@ -147,15 +147,15 @@ public class EnemyFireGrounded : MonoBehaviour {
 
             }
             // Only one collider is disabled, and the capsule is checked before the box.
-            if (GetComponent<CapsuleCollider>() != false)
+            if (GetComponent<CapsuleCollider>())
             {
                 GetComponent<CapsuleCollider>().enabled = false;
             }
-            else if (GetComponent<BoxCollider>() != false)
+            else if (GetComponent<BoxCollider>())
             {
                 GetComponent<BoxCollider>().enabled = false;
             }
-            if (anime != false)
+            if (anime)
             {
                 // Animated enemies are unparented before their delayed destroy.
                 transform.parent = null;
@@ -164,7 +164,7 @@ public class EnemyFireGrounded : MonoBehaviour {
             // animation can play; the others go after 0.5 s.
             GameObject obj = Instantiate(blast, transform.position, transform.rotation);
             Destroy(obj, 2f);
-            if (anime != false)
+            if (anime)
             {
                 Destroy(gameObject, 3f);
             }
@@ -182,7 +182,7 @@ public class EnemyFireGrounded : MonoBehaviour {
     private void StartAnimation()
     {
         startFire = true;
-        if (anime != false)
+        if (anime)
         {
             anime.SetBool("Shoot", true);
         }
@@ -192,7 +192,7 @@ public class EnemyFireGrounded : MonoBehaviour {
     private void StopAnimation()
     {
         startFire = false;
-        if (anime != false)
+        if (anime)
         {
             anime.SetBool("Shoot", false);
         }
