@@ -56,7 +56,7 @@ public class Transformation : MonoBehaviour
             TransformerControls.alpha = 0;
             TransformerControls.interactable = false;
             TransformerControls.blocksRaycasts = false;
-            Animation[0].transform.position = new Vector3(Players[0].transform.position.x, Players[0].transform.position.y, Players[0].transform.position.z);
+            Animation[0].transform.position = Players[0].transform.position;
             Animation[0].transform.rotation = Players[0].transform.rotation;
             Animation[0].SetActive(true);
             _Animator[0].SetTrigger("Reverse");
@@ -71,7 +71,7 @@ public class Transformation : MonoBehaviour
             TransformerControls.alpha = 0;
             TransformerControls.interactable = false;
             TransformerControls.blocksRaycasts = false;
-            Animation[1].transform.position = new Vector3(Players[1].transform.position.x, Players[1].transform.position.y, Players[1].transform.position.z);
+            Animation[1].transform.position = Players[1].transform.position;
             Animation[1].transform.rotation = Players[1].transform.rotation;
             Animation[1].SetActive(true);
             _Animator[1].SetTrigger("Reverse");
@@ -86,7 +86,7 @@ public class Transformation : MonoBehaviour
             TransformerControls.alpha = 0;
             TransformerControls.interactable = false;
             TransformerControls.blocksRaycasts = false;
-            Animation[2].transform.position = new Vector3(Players[2].transform.position.x, Players[2].transform.position.y, Players[2].transform.position.z);
+            Animation[2].transform.position = Players[2].transform.position;
             Animation[2].transform.rotation = Players[2].transform.rotation;
             Animation[2].SetActive(true);
             _Animator[2].SetTrigger("Reverse");
@@ -175,7 +175,7 @@ public class Transformation : MonoBehaviour
             SpiderControls.blocksRaycasts = false;
             RebotButton.SetActive(false);
             GameManager.Instance.Jet = false;
-            Animation[0].transform.position = new Vector3(Spider[0].transform.position.x, Spider[0].transform.position.y, Spider[0].transform.position.z);
+            Animation[0].transform.position = Spider[0].transform.position;
             Animation[0].transform.rotation = Spider[0].transform.rotation;
             Animation[0].SetActive(true);
             _Animator[0].SetTrigger("Frwd");
@@ -189,7 +189,7 @@ public class Transformation : MonoBehaviour
             SpiderControls.blocksRaycasts = false;
             RebotButton.SetActive(false);
             GameManager.Instance.Jet = false;
-            Animation[1].transform.position = new Vector3(Spider[1].transform.position.x, Spider[1].transform.position.y, Spider[1].transform.position.z);
+            Animation[1].transform.position = Spider[1].transform.position;
             Animation[1].transform.rotation = Spider[1].transform.rotation;
             Animation[1].SetActive(true);
             _Animator[1].SetTrigger("Frwd");
@@ -203,7 +203,7 @@ public class Transformation : MonoBehaviour
             SpiderControls.blocksRaycasts = false;
             RebotButton.SetActive(false);
             GameManager.Instance.Jet = false;
-            Animation[2].transform.position = new Vector3(Spider[2].transform.position.x, Spider[2].transform.position.y, Spider[2].transform.position.z);
+            Animation[2].transform.position = Spider[2].transform.position;
             Animation[2].transform.rotation = Spider[2].transform.rotation;
             Animation[2].SetActive(true);
             _Animator[2].SetTrigger("Frwd");
@@ -219,7 +219,7 @@ public class Transformation : MonoBehaviour
             yield return new WaitForSeconds(2f);
             // Only the position is copied; the robot keeps the rotation it had before turning into
             // the hero.
-            Players[0].transform.position = new Vector3(Animation[0].transform.position.x, Animation[0].transform.position.y, Animation[0].transform.position.z);
+            Players[0].transform.position = Animation[0].transform.position;
             SpiderButton.SetActive(true);
             Players[0].SetActive(true);
             targets.player = Players[0].transform;
@@ -238,7 +238,7 @@ public class Transformation : MonoBehaviour
         else if (PlayerPrefs.GetInt("player") == 2)
         {
             yield return new WaitForSeconds(2f);
-            Players[1].transform.position = new Vector3(Animation[1].transform.position.x, Animation[1].transform.position.y, Animation[1].transform.position.z);
+            Players[1].transform.position = Animation[1].transform.position;
             SpiderButton.SetActive(true);
             Players[1].SetActive(true);
             targets.player = Players[1].transform;
@@ -255,7 +255,7 @@ public class Transformation : MonoBehaviour
         else if (PlayerPrefs.GetInt("player") == 3)
         {
             yield return new WaitForSeconds(2f);
-            Players[2].transform.position = new Vector3(Animation[2].transform.position.x, Animation[2].transform.position.y, Animation[2].transform.position.z);
+            Players[2].transform.position = Animation[2].transform.position;
             SpiderButton.SetActive(true);
             Players[2].SetActive(true);
             targets.player = Players[2].transform;
